@@ -6,7 +6,6 @@ using System.ServiceModel.Description;
 using System.ServiceModel.Dispatcher;
 using System.Threading;
 using System.Xml.Linq;
-using Thermo.TNG.Contracts;
 using System.Collections;
 
 namespace WcfRawDataReaderService

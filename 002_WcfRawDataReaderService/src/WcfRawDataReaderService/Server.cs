@@ -7,15 +7,15 @@ namespace WcfRawDataReaderService
     {
         public static void Start(String arg, RemoteSideReaderService remoteReader)
         {
-            // The arg segment keeps each instance's address distinct, so several services can run
-            // side by side.
-            var baseAddress = new Uri(String.Format("pipe://localhost:8000/wcfRawDataReaderService/{0}", arg));
+            // arg is a free loopback port picked by the client; it also keeps each instance's address
+            // distinct, so several services can run side by side.
+            var baseAddress = new Uri(String.Format("net.tcp://localhost:{0}/wcfRawDataReaderService/{0}", arg));
             RemoteSideReaderService implementationClass = remoteReader;
             using (var host = new ServiceHost(implementationClass, baseAddress))
             {
                 // Limits are raised to maximum so large scan arrays are neither rejected nor timed
-                // out; security is off, leaving the pipe with no authentication.
-                var binding = new NetNamedPipeBinding(NetNamedPipeSecurityMode.None)
+                // out; security is off, leaving the connection with no authentication.
+                var binding = new NetTcpBinding(SecurityMode.None)
                 {
                     SendTimeout = TimeSpan.MaxValue,
                     ReceiveTimeout = TimeSpan.MaxValue,
@@ -30,8 +30,7 @@ namespace WcfRawDataReaderService
                     }
                 };
 
-                // Clients connect through this net.pipe address, not the base address.
-                host.AddServiceEndpoint(typeof(IRemoteSideReader), binding, String.Format("net.pipe://localhost/wcfRawDataReaderService/{0}", arg));
+                host.AddServiceEndpoint(typeof(IRemoteSideReader), binding, baseAddress);
 
                 var serviceMetadataBehavior = new System.ServiceModel.Description.ServiceMetadataBehavior
                 {
