@@ -97,7 +97,7 @@ namespace ServiceTests
             Assert.Equal(1200.0 + 0.01 + 900 * 0.01 / 700, masses[4], 3);
             Assert.True(client.MoveNext());
             var scan = client.Current();
-            Assert.Equal(new[] { 200f + 0f }, scan.Masses);
+            Assert.Equal(new[] { 200f }, scan.Masses);
             Assert.Equal(500 + 0.01 + 200 * 0.01 / 700, scan.PrecursorMz, 4);
             Assert.False(client.MoveNext());
 
