@@ -53,12 +53,14 @@ namespace BrukerFolderReaderClient
         #endregion
 
         private readonly MzCalibrationParameters parameters;
+        private readonly NumericUpDown[] valueBoxes;
 
         public event EventHandler ValuesChanged;
 
         public MzCalibrationPage(MzCalibrationParameters parameters)
         {
             InitializeComponent();
+            valueBoxes = new[] { intensityCutoff, mzWindow, calibrantMz1, calibrationCharge1, calibrantMz2, calibrationCharge2 };
             this.parameters = parameters;
             performCalibration.Checked = parameters.PerformCalibration;
             intensityCutoff.Value = (decimal)parameters.IntensityCutoff;
@@ -70,13 +72,13 @@ namespace BrukerFolderReaderClient
             EnableValues();
 
             performCalibration.CheckedChanged += ValueChanged;
-            foreach (var box in new[] { intensityCutoff, mzWindow, calibrantMz1, calibrationCharge1, calibrantMz2, calibrationCharge2 })
+            foreach (var box in valueBoxes)
                 box.ValueChanged += ValueChanged;
         }
 
         private void EnableValues()
         {
-            foreach (var box in new[] { intensityCutoff, mzWindow, calibrantMz1, calibrationCharge1, calibrantMz2, calibrationCharge2 })
+            foreach (var box in valueBoxes)
                 box.Enabled = performCalibration.Checked;
         }
 
