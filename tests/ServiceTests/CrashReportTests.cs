@@ -119,6 +119,10 @@ namespace ServiceTests
 
             Assert.Equal("Bruker Folder Loader", fromDump.ProgramName);
             Assert.NotNull(fromDump.ProgramDetails);
+
+            var unnamed = new CrashReporter();
+            unnamed.PrepareReportFromCrashDump(null, new MemoryStream(System.Text.Encoding.Unicode.GetBytes("<contact><program/></contact>\0" + "<ManagedException/>\0")));
+            Assert.Null(unnamed.ProgramName);
         }
     }
 }

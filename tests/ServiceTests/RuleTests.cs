@@ -160,4 +160,22 @@ namespace ServiceTests
             Assert.Throws<EndOfStreamException>(() => MzCalibratorParameters.Deserialize(new byte[44]));
         }
     }
+
+    public class InactivityTests
+    {
+        [Fact]
+        public void TimeOutWaitsForTheLastOfOverlappingRequests()
+        {
+            var timedOut = new System.Threading.ManualResetEventSlim();
+            var timeout = new InactivityTimeOut(TimeSpan.FromMilliseconds(200));
+            timeout.TimedOut += (s, e) => timedOut.Set();
+            var first = timeout.IsCurrentlyActive;
+            var second = timeout.IsCurrentlyActive;
+            first.Dispose();
+
+            Assert.False(timedOut.Wait(600));
+            second.Dispose();
+            Assert.True(timedOut.Wait(2000));
+        }
+    }
 }

@@ -73,8 +73,8 @@ namespace BrukerFolderReaderService
             var inner = ex.Message;
             if (inner.Contains("[CompassDataImpl::ctor]") &&
                 inner.Contains("EDAL.MSAnalysisClass") &&
-                inner.Contains("EDAL.IMSAnalysis2") &&
-                inner.Contains("EDAL.IMSAnalysis2"))
+                inner.Contains("_MSAnalysis") &&
+                inner.Contains("IMSAnalysis2"))
                 return true;
 
             // The generic unknown-exception message is also taken as a missing install, so any

@@ -25,6 +25,10 @@ namespace ProteoWizardDataReader
 
         protected virtual void Dispose(bool disposing)
         {
+            // The finalizer leaves the library objects to their own finalizers, and runs also when
+            // the constructor threw before the arrays were set.
+            if (!disposing)
+                return;
             // scan is fetched only on first use of Scan, so it may still be null.
             spectrum.Dispose();
             mzArray.Dispose();

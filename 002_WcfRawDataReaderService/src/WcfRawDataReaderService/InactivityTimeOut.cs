@@ -17,11 +17,12 @@ namespace WcfRawDataReaderService
         }
 
         /// <summary>
-        /// Each read returns a handle that pauses the timer; disposing it restarts a full wait.
+        /// Each read returns a handle that pauses the timer; disposing the last open handle restarts
+        /// a full wait.
         /// </summary>
         public IDisposable IsCurrentlyActive
         {
-            get { return new CurrentlyActive(timer); }
+            get { return new CurrentlyActive(this); }
         }
 
         public event EventHandler TimedOut;
@@ -34,20 +35,29 @@ namespace WcfRawDataReaderService
 
         private class CurrentlyActive : IDisposable
         {
-            public CurrentlyActive(Timer timer)
+            public CurrentlyActive(InactivityTimeOut owner)
             {
-                this.timer = timer;
-                timer.Stop();
+                this.owner = owner;
+                lock (owner.timer)
+                {
+                    owner.activeCount++;
+                    owner.timer.Stop();
+                }
             }
 
             public void Dispose()
             {
-                timer.Start();
+                lock (owner.timer)
+                {
+                    if (--owner.activeCount == 0)
+                        owner.timer.Start();
+                }
             }
 
-            private readonly Timer timer;
+            private readonly InactivityTimeOut owner;
         }
 
         private readonly Timer timer;
+        private int activeCount;
     }
 }

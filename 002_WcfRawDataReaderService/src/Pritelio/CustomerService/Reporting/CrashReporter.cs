@@ -190,8 +190,8 @@ namespace Pritelio.CustomerService.Reporting
                 if (ProgramDetails == null)
                     return null;
 
-                XmlNode programNode = contactNode.SelectSingleNode("crp:program[@name]", namespaceManager);
-                return programNode.InnerText;
+                XmlNode programNode = contactNode.SelectSingleNode("crp:program/@name", namespaceManager);
+                return programNode == null ? null : programNode.Value;
             }
         }
 

@@ -29,7 +29,6 @@ namespace Pritelio.CustomerService.Reporting
             var contact = document.CreateElement("contact", ReportNamespace);
             var program = document.CreateElement("program", ReportNamespace);
             program.SetAttribute("name", programName);
-            program.InnerText = programName;
             contact.AppendChild(program);
             if (securityId != null)
             {
