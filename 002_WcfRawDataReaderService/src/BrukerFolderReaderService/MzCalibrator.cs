@@ -121,7 +121,7 @@ namespace BrukerFolderReaderService
             var maxPeakIndex = FindPeakEdgeIndex(peakIndex, intensities, 1);
 
             var peKey = new PeakModelBuilder();
-            for (var n = minPeakIndex; n < maxPeakIndex; n++)
+            for (var n = minPeakIndex; n <= maxPeakIndex; n++)
                 peKey.Add(new LcmsSample(masses[n],intensities[n]), false);
 
             if (minPeakIndex == maxPeakIndex)
@@ -139,7 +139,7 @@ namespace BrukerFolderReaderService
         private static int FindPeakEdgeIndex(int startIndex, float[] intensities, int delta)
         {
             var minPeak = startIndex;
-            for (var index = startIndex + delta; index > 0 && index < intensities.Length && intensities[index] < intensities[minPeak]; )
+            for (var index = startIndex + delta; index >= 0 && index < intensities.Length && intensities[index] < intensities[minPeak]; )
             {
                 minPeak = index;
                 index += delta;

@@ -157,6 +157,7 @@ namespace Pritelio.CustomerService.Reporting
             // details window is open.
             Cursor = Cursors.Default;
             detailsForm.ShowDialog(this);
+            detailsForm.Dispose();
         }
 
         private void send_Click(object sender, EventArgs e)
