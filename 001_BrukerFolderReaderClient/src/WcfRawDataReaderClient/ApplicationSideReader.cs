@@ -92,15 +92,15 @@ namespace WcfRawDataReaderClient
         {
             if(reader != null)
             {
-                // CommunicationException is ignored so disposing after the helper process has gone
-                // does not throw. Other exceptions still propagate.
+                // On a CommunicationException the channel is aborted instead, so disposing after the
+                // helper process has gone does not throw. Other exceptions still propagate.
                 try
                 {
                     reader.Close();
                 }
                 catch (CommunicationException)
                 {
-                    
+                    reader.Abort();
                 }
             }
         }
