@@ -1,6 +1,8 @@
 using System;
 using System.Diagnostics;
+using System.Linq;
 using System.Net;
+using System.Net.NetworkInformation;
 using System.Net.Sockets;
 using System.ServiceModel;
 using System.Threading;
@@ -90,12 +92,16 @@ namespace ServiceTests
 
         /// <summary>
         /// Hosts the service as the helper's service mode does, on a background thread of this
-        /// process, and returns it with a client opened on fileName.
+        /// process, and returns it with a client opened on fileName. The client starts only once the
+        /// host listens: Mono's type loader can fail when both load the same WCF types at once.
         /// </summary>
         public static IRemoteSideReader HostInProcess(FolderReaderService service, string fileName, byte[] parameters)
         {
             var port = FreePort();
             new Thread(() => Server.Start(port.ToString(), service)) { IsBackground = true }.Start();
+            var deadline = DateTime.UtcNow.AddSeconds(60);
+            while (!IPGlobalProperties.GetIPGlobalProperties().GetActiveTcpListeners().Any(listener => listener.Port == port) && DateTime.UtcNow < deadline)
+                Thread.Sleep(100);
             return Open(port, fileName, parameters);
         }
 
